@@ -55,4 +55,50 @@ namespace SolneTia
 		{
 		}
 	}
+	/// <summary>
+	/// This is the close device event arguments 
+	/// </summary>
+	public class CloseDeviceEventArgs : EventArgs
+	{
+		public CloseDeviceEventArgs()
+		{
+		}
+	}
+
+	/// <summary>
+	/// This is the status event arguments 
+	/// </summary>
+	public class StatusEventArgs : EventArgs
+	{
+		/// <summary>
+		/// The position of the current track in milliseconds when the status changed.
+		/// </summary>
+		public readonly ulong PositionMS;
+		public StatusEventArgs(ulong positionms)
+		{
+			this.PositionMS = positionms;
+		}
+	}
+
+	/// <summary>
+	/// This is the error event arguments 
+	///  -> ErrorCode (the MCI error code, or -1 for an answer that could not be read)
+	///  -> ErrorText (the device's message)
+	/// </summary>
+	public class ErrorEventArgs : EventArgs
+	{
+		/// <summary>
+		/// The MCI error code; -1 when the device answered with a value that could not be read.
+		/// </summary>
+		public readonly long ErrorCode;
+		/// <summary>
+		/// The text that tells of the error.
+		/// </summary>
+		public readonly string ErrorText;
+		public ErrorEventArgs(long errorcode, string text)
+		{
+			this.ErrorCode = errorcode;
+			this.ErrorText = text;
+		}
+	}
 }

@@ -74,7 +74,7 @@ namespace SolneTia
 		/// <summary> Device Volume Bass (from 0 to 1000) </summary>
 		private int					_VolumeBass = 1000;
 		/// <summary> Device overall volume balance (-1000 is left, 0 is balanced and 1000 is right) </summary>
-		private int					_VolumeBalance = 1000;
+		private int					_VolumeBalance = 0;
 		/// <summary> Is device sound muted? </summary>
 		private bool				_MutedAll = false;
 		/// <summary> Is device left sound muted? </summary>
@@ -151,9 +151,9 @@ namespace SolneTia
 			_AutoRefreshStatus				= false;						// No auto refresh of the status
 			_AutoRefreshFrequency			= 400;							// Default treshold for the status to be refreshed
 
-			// Every volume field starts at the 0..1000 maximum, balance included, so the balance
-			// getter reports 1000 until a balance is set successfully.
-			_VolumeRight = _VolumeLeft = _VolumeAll = _VolumeTreble = _VolumeBass = _VolumeBalance = 1000;
+			// Every volume field starts at the 0..1000 maximum, and the balance at 0, balanced.
+			_VolumeRight = _VolumeLeft = _VolumeAll = _VolumeTreble = _VolumeBass = 1000;
+			_VolumeBalance = 0;
 			_MutedAll = _MutedLeft = _MutedRight = false;
 		}
 		#endregion
