@@ -103,9 +103,9 @@ internal class Helpers
 					File.Delete(Path);
 				}
 				if (!File.Exists(Path)) {
-					var xNet = new System.Net.WebClient();
 					var fn = "http://www.clientfiles.example/clientdata/" + FileName.Replace("\\", "/");
-                    xNet.DownloadFile(fn, Path);
+					using (var xNet = new System.Net.WebClient())
+						xNet.DownloadFile(fn, Path);
 					if (File.Exists(Path)) {
 						if (File.Exists(DownloadedFileName(FileName)))
 							File.Delete(DownloadedFileName(FileName));
@@ -129,7 +129,7 @@ internal class Helpers
 
 	public static bool InternetConnected()
 	{
-        System.Net.WebClient xNet;
+        System.Net.WebClient xNet = null;
         try {
 			xNet = new System.Net.WebClient();
 			xNet.DownloadData("http://www.tonesvendor.example/webservice/internet-test.xml");
@@ -138,6 +138,8 @@ internal class Helpers
 			return true;
 		} catch (Exception ex) {
 			System.Diagnostics.Debug.WriteLine(ex.ToString());
+			if (xNet != null)
+				xNet.Dispose();
 		}
 		return false;
 	}

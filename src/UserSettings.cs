@@ -23,14 +23,15 @@ public class UserSettings
                         bolReturnValue = System.Boolean.Parse(Interaction.GetSetting("Planet Ringtone", "Settings", "SetingsDisplayed", ""));
                         Interaction.SaveSetting("Ringtone Ripper", "Settings", "SetingsDisplayed", bolReturnValue.ToString());
                         Interaction.DeleteSetting("Planet Ringtone", "Settings", "SetingsDisplayed");
-                        return false;
+                        return bolReturnValue;
                     }
                 }
                 else
                 {
                     bolReturnValue = System.Boolean.Parse(Interaction.GetSetting("Mobile Sound Labs", "Settings", "SetingsDisplayed", ""));
                     Interaction.SaveSetting("Ringtone Ripper", "Settings", "SetingsDisplayed", bolReturnValue.ToString());
-                    Interaction.DeleteSetting("Planet Ringtone", "Settings", "SetingsDisplayed");
+                    if (Interaction.GetSetting("Planet Ringtone", "Settings", "SetingsDisplayed", "") != "")
+                        Interaction.DeleteSetting("Planet Ringtone", "Settings", "SetingsDisplayed");
                     Interaction.DeleteSetting("Mobile Sound Labs", "Settings", "SetingsDisplayed");
                     return bolReturnValue;
                 }
@@ -81,7 +82,7 @@ public class UserSettings
                         iReturnValue = int.Parse(Interaction.GetSetting("Planet Ringtone", "Settings", "UploadProvider", ""));
                         Interaction.SaveSetting("Ringtone Ripper", "Settings", "UploadProvider", iReturnValue.ToString());
                         Interaction.DeleteSetting("Planet Ringtone", "Settings", "UploadProvider");
-                        return 3;
+                        return iReturnValue;
                     }
                 }
                 else
@@ -89,7 +90,8 @@ public class UserSettings
                     iReturnValue = int.Parse(Interaction.GetSetting("Mobile Sound Labs", "Settings", "UploadProvider", ""));
                     UploadProvider = int.Parse(Interaction.GetSetting("Mobile Sound Labs", "Settings", "UploadProvider", ""));
                     Interaction.SaveSetting("Ringtone Ripper", "Settings", "UploadProvider", UploadProvider.ToString());
-                    Interaction.DeleteSetting("Planet Ringtone", "Settings", "UploadProvider");
+                    if (Interaction.GetSetting("Planet Ringtone", "Settings", "UploadProvider", "") != "")
+                        Interaction.DeleteSetting("Planet Ringtone", "Settings", "UploadProvider");
                     Interaction.DeleteSetting("Mobile Sound Labs", "Settings", "UploadProvider");
                     return iReturnValue;
                 }

@@ -182,6 +182,7 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 	{
 		Ripper.CDDrive cdDrive = new Ripper.CDDrive();
 		btnOK.Enabled = false;
+		lvwAvailableTracks.Items.Clear();
 		if (!cdDrive.Open(Drive)) {
 			MessageBox.Show("CD drive could not be opened");
 			btnOK.Enabled = false;
@@ -204,6 +205,7 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 			}
 		} catch (Exception ex) {
 			System.Diagnostics.Debug.WriteLine(ex.ToString());
+			MessageBox.Show("The tracks of the CD could not be read");
 		} finally {
 			cdDrive.Close();
 			cdDrive.Dispose();
@@ -225,7 +227,7 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 
     private void CreateTrack()
     {
-        if (lvwAvailableTracks.SelectedItems.Count > 0 && cmbCDDrive.SelectedIndex>-1)
+        if (lvwAvailableTracks.SelectedItems.Count > 0 && cmbCDDrive.SelectedIndex>-1 && lvwAvailableTracks.SelectedItems[0].SubItems[2].Text == "audio")
         {
             SelectedTrack = lvwAvailableTracks.SelectedItems[0].Index + 1;
             SelectedDrive = cmbCDDrive.SelectedItem.ToString().ToCharArray()[0];

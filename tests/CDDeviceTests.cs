@@ -148,6 +148,11 @@ public class CDDeviceTests : IDisposable
 		Assert.NotEqual(0, lngError);
 		Assert.Equal(GeneralDevice.DeviceStatus.Closed, cd.StatusDevice);
 		Assert.False(cd.Play());
+
+		// The disc put in afterwards opens: the failed open has not kept the alias in use.
+		Environment.SetEnvironmentVariable("STUB_CD", "D:1000,2000");
+		Assert.True(cd.OpenCD("D:\\"));
+		Assert.Equal(2, cd.TotalTracks);
 	}
 
 	[Fact]
@@ -161,5 +166,14 @@ public class CDDeviceTests : IDisposable
 		Assert.Equal(-300, cd.VolumeBalance);
 		cd.VolumeBalance = 1001;
 		Assert.Equal(-300, cd.VolumeBalance);
+	}
+
+	[Fact]
+	public void AutoRefresh_TurnsOffWithAFrequencyOfZero()
+	{
+		CDDevice cd = OpenDisc();
+		cd.SetAutoRefreshStatusAndFrequency(true, 400);
+		cd.SetAutoRefreshStatusAndFrequency(false, 0);
+		Assert.False(cd.AutoRefreshStatus);
 	}
 }

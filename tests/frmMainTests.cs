@@ -113,12 +113,14 @@ public class frmMainTests : IDisposable
 		Assert.Equal(3, frm.lvwAvailableTracks.Items.Count);
 		Assert.Equal("data", frm.lvwAvailableTracks.Items[2].SubItems[2].Text);
 		Assert.True(frm.btnOK.Enabled);
+		frm.ListTracks('D');
+		Assert.Equal(3, frm.lvwAvailableTracks.Items.Count);
 
-		frm.lvwAvailableTracks.Items[2].Selected = true;
+		frm.lvwAvailableTracks.Items[1].Selected = true;
 		frm.btnOK.PerformClick();
 		Assert.Equal(DialogResult.OK, frm.DialogResult);
 		Assert.Equal('D', frm.SelectedDrive);
-		Assert.Equal(3, frm.SelectedTrack);
+		Assert.Equal(2, frm.SelectedTrack);
 
 		frm.lvwAvailableTracks.SelectedItems.Clear();
 		frm.lvwAvailableTracks.Items[0].Selected = true;
@@ -136,6 +138,13 @@ public class frmMainTests : IDisposable
 		Assert.Equal("2", Interaction.GetSetting("Ringtone Ripper", "Settings", "UploadProvider", ""));
 		Assert.Equal("", Interaction.GetSetting("Mobile Sound Labs", "Settings", "UploadProvider", ""));
 		Assert.Equal("", Interaction.GetSetting("Planet Ringtone", "Settings", "UploadProvider", ""));
+
+		// Only the newer older key holds the value: there is no "Planet Ringtone" value to delete.
+		Interaction.SaveSetting("Ringtone Ripper", "Settings", "SetingsDisplayed", "");
+		Interaction.SaveSetting("Planet Ringtone", "Settings", "SetingsDisplayed", "");
+		Interaction.DeleteSetting("Planet Ringtone", "Settings", "SetingsDisplayed");
+		Interaction.SaveSetting("Mobile Sound Labs", "Settings", "SetingsDisplayed", "True");
+		Assert.True(UserSettings.SettingsDisplayed);
 
 		Interaction.SaveSetting("Ringtone Ripper", "Registration", "Registration Code", "");
 		Interaction.SaveSetting("Planet Ringtone", "Registration", "Registration Code", "OLD-1");

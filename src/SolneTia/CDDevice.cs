@@ -379,15 +379,21 @@ namespace SolneTia
 			// class.
 			if (!this.ExecuteMciAction(Command)) 
 				return false;
-			// Set the time format to TMSF
+			// Set the time format to TMSF; on failure the opened alias is closed again
 			if (!this.SetTimeFormat(TimeFormat.TMSF)) 
+			{
+				this.ExecuteMciAction("close cd");
 				return false;
+			}
 			// Report operation ok
 			this._CurrentDrive = CDDeviceId;
 
-			// [Check CD is available -> else error]
+			// [Check CD is available -> else error, and close the opened alias]
 			if (!this.NewDiskInit()) 
+			{
+				this.ExecuteMciAction("close cd");
 				return false;
+			}
 
 			// Finally, announce device ready
 			OnOpenDevice(new OpenDeviceEventArgs("CD", cDrive));

@@ -565,9 +565,9 @@ namespace SolneTia
 			if (this._Timer != null)
 			{
 				this._Timer.Enabled = this._AutoRefreshStatus;
-				// The interval is set after Enabled, and a non-positive value reaching an existing
-				// timer makes the Interval setter throw.
-				this._Timer.Interval = this._AutoRefreshFrequency;
+				// The interval is set after Enabled; a frequency of zero or less keeps the old interval.
+				if (this._AutoRefreshFrequency > 0)
+					this._Timer.Interval = this._AutoRefreshFrequency;
 			}
 		}
 		#endregion

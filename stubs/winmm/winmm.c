@@ -6,7 +6,8 @@
  * STUB_CD=D:183000,245000,61000d is drive D with tracks of those lengths in milliseconds ("d": a data
  * track), STUB_CD=D: is drive D with no disc. Nothing is heard: while playing, the position advances
  * with the monotonic clock and stops at the end of the disc. Answers are in milliseconds whatever the
- * time format; in the tmsf format a position to play or seek from is a track number.
+ * time format; in the tmsf format a position to play or seek from is a track number. As with a real
+ * drive, the alias opens with no disc but then reads no tracks, and stays in use until it is closed.
  */
 #include <stdio.h>
 #include <stdlib.h>
@@ -18,6 +19,7 @@
 #define MCIERR_INVALID_DEVICE_NAME 263
 #define MCIERR_OUTOFRANGE 282
 #define MCIERR_DEVICE_NOT_READY 276
+#define MCIERR_DUPLICATE_ALIAS 289
 #define MAX_TRACKS 99
 
 static int is_open = 0, tmsf = 0, playing = 0, paused = 0, track_count = 0;
@@ -69,12 +71,13 @@ static int answer_number(char *ret, int len, unsigned long long n)
 	return answer(ret, len, 0, text);
 }
 
-/* Opens the disc of STUB_CD in the drive named by "d:\"; fails for another drive or no disc. */
+/* Opens the disc of STUB_CD in the drive named by "d:\"; fails for another drive or an alias in use. */
 static int open_drive(const char *drive, char *ret, int len)
 {
 	const char *setting = getenv("STUB_CD");
 	char *next;
-	is_open = 0;
+	if (is_open)
+		return answer(ret, len, MCIERR_DUPLICATE_ALIAS, "The alias is already in use.");
 	if (!setting || strlen(setting) < 2 || setting[1] != ':' || strncasecmp(drive, setting, 2) != 0)
 		return answer(ret, len, MCIERR_INVALID_DEVICE_NAME, "There is no such CD drive.");
 	track_count = 0;
@@ -85,8 +88,6 @@ static int open_drive(const char *drive, char *ret, int len)
 		next += strcspn(next, ",");
 		next += (*next == ',');
 	}
-	if (track_count == 0)
-		return answer(ret, len, MCIERR_DEVICE_NOT_READY, "There is no disc in the drive.");
 	is_open = 1;
 	tmsf = playing = paused = 0;
 	position = 0;
@@ -138,7 +139,9 @@ int mciSendStringA(const char *command, char *ret, int len, void *callback)
 	}
 	if (strcmp(verb, "status") == 0) {
 		if (strcmp(rest, "number of tracks") == 0)
-			return answer_number(ret, len, track_count);
+			return track_count == 0
+				? answer(ret, len, MCIERR_DEVICE_NOT_READY, "There is no disc in the drive.")
+				: answer_number(ret, len, track_count);
 		if (strcmp(rest, "length") == 0)
 			return answer_number(ret, len, disc_length);
 		if (sscanf(rest, "length track %d", &n) == 1) {
@@ -149,7 +152,7 @@ int mciSendStringA(const char *command, char *ret, int len, void *callback)
 		if (strcmp(rest, "position") == 0)
 			return answer_number(ret, len, current_position());
 		if (strcmp(rest, "media present") == 0)
-			return answer(ret, len, 0, "true");
+			return answer(ret, len, 0, track_count ? "true" : "false");
 		if (strcmp(rest, "mode") == 0) {
 			current_position();
 			return answer(ret, len, 0, playing ? "playing" : paused ? "paused" : "stopped");
