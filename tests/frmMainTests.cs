@@ -139,7 +139,7 @@ public class frmMainTests : IDisposable
 		Assert.Equal("", Interaction.GetSetting("Mobile Sound Labs", "Settings", "UploadProvider", ""));
 		Assert.Equal("", Interaction.GetSetting("Planet Ringtone", "Settings", "UploadProvider", ""));
 
-		// Only the newer older key holds the value: there is no "Planet Ringtone" value to delete.
+		// Only "Mobile Sound Labs" holds the value, and "Planet Ringtone" has none to delete.
 		Interaction.SaveSetting("Ringtone Ripper", "Settings", "SetingsDisplayed", "");
 		Interaction.SaveSetting("Planet Ringtone", "Settings", "SetingsDisplayed", "");
 		Interaction.DeleteSetting("Planet Ringtone", "Settings", "SetingsDisplayed");
