@@ -67,8 +67,7 @@ namespace SolneTia
 					return "";
 				// Precondition: the readiness check above guarantees _CurrentDrive is a valid
 				// index into _Drives.
-				string s = ((string)_Drives[_CurrentDrive]).Substring(0, 1).ToLower();
-				return s;
+				return ((string)_Drives[_CurrentDrive]).Substring(0, 1).ToLower();
 			} 
 		}
 
@@ -544,7 +543,7 @@ namespace SolneTia
 			if (!this.CheckDeviceReady()) 
 				return false;
 			// Find new position; offset is 0 if track is 0
-			ulong offset = (ulong)(newTrack > 0 ? GetDurationUpToTrack(newTrack) : 0);
+			ulong offset = newTrack > 0 ? GetDurationUpToTrack(newTrack) : 0;
 			// Compare offset and newPositionMS and see if position has to be increased
 			ulong nPosition = offset + newPositionMS;
 			// Just play at the newly calculated position

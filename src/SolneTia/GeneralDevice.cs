@@ -244,10 +244,8 @@ namespace SolneTia
 			// padding spaces themselves survive, so callers that parse the result trim it or let
 			// the conversion handle it.
 			StringBuilder NewString = new StringBuilder();
-			char c;
-			foreach(char s in BadString)
+			foreach(char c in BadString)
 			{
-				c = s;
 				if (c >= 32 && c < 127)
 					NewString.Append(c);
 			}
