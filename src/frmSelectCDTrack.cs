@@ -27,10 +27,10 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 	internal System.Windows.Forms.ListView lvwAvailableTracks;
 	internal System.Windows.Forms.Button btnOK;
 	internal System.Windows.Forms.Button btnCancel;
-	internal System.Windows.Forms.Label lblCDRive;
+	internal System.Windows.Forms.Label lblCDDrive;
 	internal System.Windows.Forms.Label lblCDTracks;
 	internal System.Windows.Forms.ColumnHeader Track;
-	internal System.Windows.Forms.Label label1;
+	internal System.Windows.Forms.Label lblSelectSong;
 	[System.Diagnostics.DebuggerStepThrough()]
 	
 	private void InitializeComponent()
@@ -38,12 +38,12 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 		System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(frmSelectCDTrack));
 		this.lvwAvailableTracks = new System.Windows.Forms.ListView();
 		this.Track = new System.Windows.Forms.ColumnHeader();
-		this.lblCDRive = new System.Windows.Forms.Label();
+		this.lblCDDrive = new System.Windows.Forms.Label();
 		this.lblCDTracks = new System.Windows.Forms.Label();
 		this.cmbCDDrive = new System.Windows.Forms.ComboBox();
 		this.btnOK = new System.Windows.Forms.Button();
 		this.btnCancel = new System.Windows.Forms.Button();
-		this.label1 = new System.Windows.Forms.Label();
+		this.lblSelectSong = new System.Windows.Forms.Label();
 		this.SuspendLayout();
 		//
 		//lvwAvailableTracks
@@ -62,14 +62,14 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 		//
 		this.Track.Text = "Song";
 		//
-		//lblCDRive
+		//lblCDDrive
 		//
-		this.lblCDRive.ForeColor = System.Drawing.Color.White;
-		this.lblCDRive.Location = new System.Drawing.Point(8, 8);
-		this.lblCDRive.Name = "lblCDRive";
-		this.lblCDRive.Size = new System.Drawing.Size(112, 14);
-		this.lblCDRive.TabIndex = 4;
-		this.lblCDRive.Text = "Please Select Drive";
+		this.lblCDDrive.ForeColor = System.Drawing.Color.White;
+		this.lblCDDrive.Location = new System.Drawing.Point(8, 8);
+		this.lblCDDrive.Name = "lblCDDrive";
+		this.lblCDDrive.Size = new System.Drawing.Size(112, 14);
+		this.lblCDDrive.TabIndex = 4;
+		this.lblCDDrive.Text = "Please Select Drive";
 		//
 		//lblCDTracks
 		//
@@ -108,14 +108,14 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 		this.btnCancel.Visible = false;
 		this.btnCancel.Click += new System.EventHandler(btnCancel_Click);
 		//
-		//label1
+		//lblSelectSong
 		//
-		this.label1.ForeColor = System.Drawing.Color.White;
-		this.label1.Location = new System.Drawing.Point(8, 56);
-		this.label1.Name = "label1";
-		this.label1.Size = new System.Drawing.Size(168, 14);
-		this.label1.TabIndex = 9;
-		this.label1.Text = "Please Select a Song from CD";
+		this.lblSelectSong.ForeColor = System.Drawing.Color.White;
+		this.lblSelectSong.Location = new System.Drawing.Point(8, 56);
+		this.lblSelectSong.Name = "lblSelectSong";
+		this.lblSelectSong.Size = new System.Drawing.Size(168, 14);
+		this.lblSelectSong.TabIndex = 9;
+		this.lblSelectSong.Text = "Please Select a Song from CD";
 		//
 		//frmSelectCDTrack
 		//
@@ -124,12 +124,12 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 		this.BackColor = System.Drawing.Color.Black;
 		this.CancelButton = this.btnCancel;
 		this.ClientSize = new System.Drawing.Size(266, 255);
-		this.Controls.Add(this.label1);
+		this.Controls.Add(this.lblSelectSong);
 		this.Controls.Add(this.btnCancel);
 		this.Controls.Add(this.btnOK);
 		this.Controls.Add(this.cmbCDDrive);
 		this.Controls.Add(this.lblCDTracks);
-		this.Controls.Add(this.lblCDRive);
+		this.Controls.Add(this.lblCDDrive);
 		this.Controls.Add(this.lvwAvailableTracks);
 		this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
 		this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -144,7 +144,7 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 	#endregion
 
 	private int _SelectedTrack = - 1;
-	private char _SeletedDrive = '-';
+	private char _SelectedDrive = '-';
 	public int SelectedTrack
 	{
 		get { return _SelectedTrack; }
@@ -153,20 +153,20 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 
 	public char SelectedDrive
 	{
-		get { return _SeletedDrive; }
-		set { _SeletedDrive = value; }
+		get { return _SelectedDrive; }
+		set { _SelectedDrive = value; }
 	}
 	internal System.Windows.Forms.ComboBox cmbCDDrive;
 
 	private void frmSelectCDTrack_Load(object sender, System.EventArgs e)
 	{
-		char[] x = Ripper.CDDrive.GetCDDriveLetters();
+		char[] driveLetters = Ripper.CDDrive.GetCDDriveLetters();
 		SelectedTrack = - 1;
 		SelectedDrive = ' ';
 		btnOK.Enabled = false;
 		lvwAvailableTracks.Items.Clear();
 		cmbCDDrive.Items.Clear();
-		foreach (char c in x) {
+		foreach (char c in driveLetters) {
 			cmbCDDrive.Items.Add(c.ToString());
 		}
 
@@ -192,13 +192,12 @@ public class frmSelectCDTrack : System.Windows.Forms.Form
 			if (cdDrive.IsCDReady() && cdDrive.Refresh()) {
 				int numtracks = cdDrive.GetNumTracks();
 				for (int t = 1; t <= numtracks; t++) {
-					ListViewItem lvItem;
-					lvItem = new ListViewItem(new string[] {
+					ListViewItem lvItem = new ListViewItem(new string[] {
                         t.ToString(),
                         cdDrive.TrackSize(t).ToString(),
                         cdDrive.IsAudioTrack(t) ? "audio" : "data"
                     });
-					if (cdDrive.IsAudioTrack(t) == true)
+					if (cdDrive.IsAudioTrack(t))
 						btnOK.Enabled = true;
 					lvwAvailableTracks.Items.Add(lvItem);
 				}
