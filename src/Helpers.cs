@@ -144,7 +144,7 @@ internal class Helpers
 		return false;
 	}
 
-	public static string GetServiceProvididerHelp(int ProviderID)
+	public static string GetServiceProviderHelp(int ProviderID)
 	{
 		XmlDocument xSettingsFile = SettingsFile;
 		XmlNodeList xProviders = xSettingsFile.DocumentElement.SelectNodes("/ripper/providers/provider");
@@ -170,11 +170,11 @@ internal class Helpers
 	public static bool IsNumeric(string val)
 	{
 		try {
-			int x = int.Parse(val);
+			int.Parse(val);
 			return true;
 		} catch {
 			try {
-				double x = double.Parse(val);
+				double.Parse(val);
 				return true;
 			} catch {
 				return false;
@@ -185,14 +185,14 @@ internal class Helpers
 	public static bool IsDate(string val)
 	{
 		try {
-			DateTime x = DateTime.Parse(val);
+			DateTime.Parse(val);
 			return true;
 		} catch {
 			return false;
 		}
 	}
 
-	public static string GetServiceProvididerSignupUrl(int ProviderID)
+	public static string GetServiceProviderSignupUrl(int ProviderID)
 	{
 		XmlDocument xSettingsFile = SettingsFile;
 		XmlNodeList xProviders = xSettingsFile.DocumentElement.SelectNodes("/ripper/providers/provider");
@@ -211,15 +211,14 @@ internal class Helpers
 
 	private static void CreatePath(string Path)
 	{
-		string strIncomPath = Path;
 		string strRemain = null;
-		if (System.IO.Directory.Exists(strIncomPath)) {
+		if (System.IO.Directory.Exists(Path)) {
 			return;
 		} else {
-			strRemain = System.IO.Path.GetDirectoryName(strIncomPath).ToString();
+			strRemain = System.IO.Path.GetDirectoryName(Path).ToString();
 			CreatePath(strRemain);
 			if (System.IO.Directory.Exists(strRemain))
-				System.IO.Directory.CreateDirectory(strIncomPath);
+				System.IO.Directory.CreateDirectory(Path);
 			//Create Directory
 		}
 	}
