@@ -279,7 +279,7 @@ public class frmMain : System.Windows.Forms.Form
 			if (!cdDevice.OpenCD(frmTrack.SelectedDrive + ":\\")) {
 				MessageBox.Show("CD drive " + frmTrack.SelectedDrive + ": could not be opened", "Ringtone Maker");
 			} else {
-				cdDevice.SetAutoRefreshStatusAndFrequency(true, 400);
+				cdDevice.SetAutoRefreshStatusAndFrequency(true, cdDevice.AutoRefreshFrequency);
 				_SelectedTrack = frmTrack.SelectedTrack;
 				lblTrack.Text = string.Format("Drive {0}: track {1} ({2})", frmTrack.SelectedDrive, _SelectedTrack,
 					GeneralDevice.GetHumanTimeFromSeconds((ulong)cdDevice.Tracks[_SelectedTrack] / 1000));
