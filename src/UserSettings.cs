@@ -14,7 +14,6 @@ public class UserSettings
                 {
                     if (Interaction.GetSetting("Planet Ringtone", "Settings", "SetingsDisplayed", "") == "")
                     {
-                        bolReturnValue = false;
                         Interaction.SaveSetting("Ringtone Ripper", "Settings", "SetingsDisplayed", false.ToString());
                         return false;
                     }

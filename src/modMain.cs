@@ -22,23 +22,23 @@ public class modMain
 		try {
 			string strPath = Helpers.App_Path();
 			DirectoryInfo objCurrent = new DirectoryInfo(strPath);
-			foreach (FileInfo strFile in objCurrent.GetFiles()) {
-				if (strFile.Extension == ".pdb") {
+			foreach (FileInfo objFile in objCurrent.GetFiles()) {
+				if (objFile.Extension == ".pdb") {
 					try {
-						strFile.Delete();
+						objFile.Delete();
 					} catch (Exception ex) {
 						System.Diagnostics.Debug.WriteLine(ex.ToString());
 					}
-				} else if (strFile.Extension == ".scc") {
+				} else if (objFile.Extension == ".scc") {
 					try {
-						strFile.Delete();
+						objFile.Delete();
 					} catch (Exception ex) {
 						System.Diagnostics.Debug.WriteLine(ex.ToString());
 					}
 				}
-				if (strFile.Name == "UpdateVersion.xml") {
+				if (objFile.Name == "UpdateVersion.xml") {
 					try {
-						strFile.Delete();
+						objFile.Delete();
 					} catch (Exception ex) {
 						System.Diagnostics.Debug.WriteLine(ex.ToString());
 					}
